@@ -8,7 +8,7 @@ namespace VELVIVEX.LOG.Foundation.Private
 	/// <summary>
 	/// Abstraction of the Resources component in LOG.Foundation.Private
 	/// </summary>
-	public abstract class Resources : VELVIVEX.LOG.Foundation.Private.Services
+	public abstract class Resources : VELVIVEX.LOG.Foundation.Services
 	{
 
 		#region constructor

@@ -137,6 +137,45 @@ namespace VELVIVEX.LOG.Foundation
         public static extern int PowerReadDCDefaultIndex(IntPtr RootPowerKey, ref Guid SchemeGuid, ref Guid SubGroupOfPowerSettingsGuid, ref Guid PowerSettingGuid, ref int DcDefaultIndex);
 
         /// <summary>
+        /// What PowerEnumerate and PowerSettingAccessCheck address.
+        /// </summary>
+        public enum POWER_DATA_ACCESSOR
+        {
+            ACCESS_SCHEME = 16,
+            ACCESS_SUBGROUP = 17,
+            ACCESS_INDIVIDUAL_SETTING = 18
+        }
+
+        /// <summary>
+        /// The information levels that CallNtPowerInformation answers.
+        /// </summary>
+        public enum POWER_INFORMATION_LEVEL
+        {
+            SystemBatteryState = 5,
+            ProcessorInformation = 11,
+            SystemPowerInformation = 12,
+            LastWakeTime = 14,
+            LastSleepTime = 15,
+            SystemExecutionState = 16
+        }
+
+        /// <summary>
+        /// The OEM's preferred power management profile (PowerDeterminePlatformRole).
+        /// </summary>
+        public enum POWER_PLATFORM_ROLE
+        {
+            PlatformRoleUnspecified = 0,
+            PlatformRoleDesktop = 1,
+            PlatformRoleMobile = 2,
+            PlatformRoleWorkstation = 3,
+            PlatformRoleEnterpriseServer = 4,
+            PlatformRoleSOHOServer = 5,
+            PlatformRoleAppliancePC = 6,
+            PlatformRolePerformanceServer = 7,
+            PlatformRoleSlate = 8
+        }
+
+        /// <summary>
         /// Device Power Policy Event
         /// </summary>
         public enum DPPEEventType
