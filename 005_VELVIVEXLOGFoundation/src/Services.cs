@@ -29,9 +29,9 @@ namespace VELVIVEX.LOG.Foundation
 		/// </summary>
 		private readonly static object[] emptyListOfObjects = new object[0];
 
-        protected static string localACEPath = null;
-        protected static string roamingACEPath = null;
-        protected static string commonACEPath = null;
+        protected static string localACEPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PRIRETIA", "ACE") + System.IO.Path.DirectorySeparatorChar;
+        protected static string roamingACEPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "PRIRETIA", "ACE") + System.IO.Path.DirectorySeparatorChar;
+        protected static string commonACEPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PRIRETIA", "ACE") + System.IO.Path.DirectorySeparatorChar;
 
         /// <summary>
         /// Registry path of the product settings under <b>HKCU:</b>.
