@@ -227,9 +227,9 @@ namespace VELVIVEX.LOG.Foundation
             }
 
             CheckServices(brandingDomainServices);
-            // resourceName goes second, matching the GetIconImpl(resourceName, packageName,
+            // resourceName goes first, matching the GetIconImpl(resourceName, packageName,
             // fileName) order; the public argument order differs.
-            System.Drawing.Icon anIcon = (brandingDomainServices as Brandings).GetIconImpl(packageName, resourceName, fileName);
+            System.Drawing.Icon anIcon = (brandingDomainServices as Brandings).GetIconImpl(resourceName, packageName, fileName);
 
             return anIcon;
         }
