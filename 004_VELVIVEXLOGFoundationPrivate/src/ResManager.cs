@@ -122,11 +122,10 @@ namespace VELVIVEX.LOG.Foundation.Private
 
 				bool added = false;
 
-				// Assembly resources are tried first. Because of the || operator, branding is
-				// loaded only when no assembly resources were added, since short-circuiting skips
-				// LoadBranding once the first call returns true.
+				// Assembly resources are tried first, then the overrides and the brand are always
+				// loaded on top of them.
 				added = LoadAssemblyResources(name, list);
-				added = added || LoadBranding(name, list);
+				added |= LoadBranding(name, list);
 	
 				// The list and handle are registered even when nothing was found, so the caller
 				// gets null while the manager still holds the handle.
