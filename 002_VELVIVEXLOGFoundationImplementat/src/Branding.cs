@@ -32,9 +32,10 @@ namespace VELVIVEX.LOG.Foundation.Implementation
 		}
 
 		/// <summary>
-		/// Resource resourceName of file fileName in the package; null when any of them is missing.
+		/// What load makes of a file in the package's folder; null when the package or the file is
+		/// missing, or when load fails (logged).
 		/// </summary>
-		private static object GetResource(string resourceName, string packageName, string fileName)
+		private static T LoadPackageFile<T>(string packageName, string fileName, Func<Stream, T> load) where T : class
 		{
 			try
 			{
@@ -44,22 +45,30 @@ namespace VELVIVEX.LOG.Foundation.Implementation
 					return null;
 				}
 
-				using (ResourceSet resources = new ResourceSet(path))
+				using (FileStream file = File.OpenRead(path))
 				{
-					return resources.GetObject(resourceName);
+					return load(file);
 				}
 			}
 			catch (Exception e)
 			{
-				LogMessages.Exception(e, resourceName);
+				LogMessages.Exception(e, fileName);
 				return null;
 			}
 		}
 
-		private static FileStream OpenPackageFile(string packageName, string fileName)
+		/// <summary>
+		/// Resource resourceName of the .resources file fileName in the package.
+		/// </summary>
+		private static object GetResource(string resourceName, string packageName, string fileName)
 		{
-			string path = PackageFile(packageName, fileName);
-			return (path == null || !File.Exists(path)) ? null : File.OpenRead(path);
+			return LoadPackageFile(packageName, fileName, file =>
+			{
+				using (ResourceSet resources = new ResourceSet(file))
+				{
+					return resources.GetObject(resourceName);
+				}
+			});
 		}
 
 		protected override Image GetImageImpl(string resourceName)
@@ -104,18 +113,7 @@ namespace VELVIVEX.LOG.Foundation.Implementation
 
 		protected override Icon GetIconImpl(string packageName, string fileName)
 		{
-			try
-			{
-				using (FileStream file = OpenPackageFile(packageName, fileName))
-				{
-					return (file == null) ? null : new Icon(file);
-				}
-			}
-			catch (Exception e)
-			{
-				LogMessages.Exception(e, fileName);
-				return null;
-			}
+			return LoadPackageFile(packageName, fileName, file => new Icon(file));
 		}
 
 		protected override Icon GetIconImpl(string resourceName, string packageName, string fileName)
@@ -125,18 +123,7 @@ namespace VELVIVEX.LOG.Foundation.Implementation
 
 		protected override Cursor GetCursorImpl(string packageName, string fileName)
 		{
-			try
-			{
-				using (FileStream file = OpenPackageFile(packageName, fileName))
-				{
-					return (file == null) ? null : new Cursor(file);
-				}
-			}
-			catch (Exception e)
-			{
-				LogMessages.Exception(e, fileName);
-				return null;
-			}
+			return LoadPackageFile(packageName, fileName, file => new Cursor(file));
 		}
 
 		/// <summary>
@@ -154,16 +141,10 @@ namespace VELVIVEX.LOG.Foundation.Implementation
 		/// </summary>
 		protected override List<PictureBox> GetPicturesImpl()
 		{
-			List<PictureBox> pictures = new List<PictureBox>();
-			try
+			return LoadPackageFile(BrandingPackage, BrandingFile, file =>
 			{
-				string path = PackageFile(BrandingPackage, BrandingFile);
-				if (path == null || !File.Exists(path))
-				{
-					return pictures;
-				}
-
-				using (ResourceSet resources = new ResourceSet(path))
+				List<PictureBox> pictures = new List<PictureBox>();
+				using (ResourceSet resources = new ResourceSet(file))
 				{
 					foreach (System.Collections.DictionaryEntry entry in resources)
 					{
@@ -178,12 +159,8 @@ namespace VELVIVEX.LOG.Foundation.Implementation
 						}
 					}
 				}
-			}
-			catch (Exception e)
-			{
-				LogMessages.Exception(e, "GetPictures");
-			}
-			return pictures;
+				return pictures;
+			});
 		}
 
 		protected override string GetResourceURIStringImpl()
