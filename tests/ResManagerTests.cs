@@ -139,6 +139,29 @@ namespace VELVIVEX.Tests
         }
 
         [Fact]
+        public void StartedInTheCultureOfItsOwnDllTheHandleTakesThatDllsNamesFirst()
+        {
+            WriteClient();
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+            ResServerHandle handle = new ResManager().GetHandle(client);
+
+            Assert.Equal("Hallo", handle.GetObject("Greeting"));
+            Assert.Equal(new Size(6, 3), ((Bitmap)handle.GetObject("logo")).Size);
+            Assert.Equal("Title", handle.GetObject("Title"));
+        }
+
+        [Fact]
+        public void AReferenceIntoAResourceDllNotYetLoadedIsFound()
+        {
+            string extra = client + "Extra.resources";
+            WriteResourceDll(extra, Xml(""), Png(3, 7));
+            WriteFile(client + ".overrides.xml", Xml(Entry("Seal", "REFERENCE", extra + ".dll\\logo.png")));
+            ResServerHandle handle = manager.GetHandle(client);
+
+            Assert.Equal(new Size(3, 7), ((Bitmap)handle.GetObject("Seal")).Size);
+        }
+
+        [Fact]
         public void AnOverrideWinsUnlessItIsRefused()
         {
             WriteClient();

@@ -241,9 +241,10 @@ namespace VELVIVEX.LOG.Foundation.Private
 			{
 				source = new ResourceSource();
 				source.name = assemName;
-				// Assembly.Load throws rather than returning null when the load fails, and that
-				// exception is caught by the public wrappers.
-				source.assemblyUsed = Assembly.Load(source.name);
+				// The assembly is loaded by the file name without its last extension, as in
+				// LoadAssemblyResource. Assembly.Load throws rather than returning null when the
+				// load fails, and that exception is caught by the public wrappers.
+				source.assemblyUsed = Assembly.Load(assemName.Substring(0, assemName.LastIndexOf(".")));
 
 				if (source.assemblyUsed == null) return null;
 				
@@ -387,7 +388,10 @@ namespace VELVIVEX.LOG.Foundation.Private
 				//Save the source into the list
 				toFill.AddSource(source);
 
-				//Save the items in the list to the source
+				//Save the items in the list to the source, keeping a name that an earlier file
+				//already gave for the same culture
+				foreach (ResourceEntry entry in list.ToArray())
+					if (toFill.Contains(entry.ResName, entry.Language)) list.Remove(entry);
 				toFill.AddResEntries(list);
 
 				//And award a WIN!
@@ -404,23 +408,24 @@ namespace VELVIVEX.LOG.Foundation.Private
 
 
 		/// <summary>
-		/// Looks first for a .resources.dll file with the given name, loaded for the default culture,
-		/// then for a culture specific version of it, loaded for the current culture.
+		/// Looks first for a culture specific .resources.dll file with the given name, loaded for the
+		/// current culture, then for the bare version of it, loaded for the default culture.
 		/// </summary>
 		/// <param name="name">The name of the file to look for.</param>
 		/// <param name="toFill">The list to add found resources to.</param>
 		/// <returns>A boolean indicating whether or not any additions were made to the list.</returns>
 		private bool LoadAssemblyResources(string name, ResourceList toFill)
 		{
-			// The default-culture file is loaded first, and the culture-specific file is added
-			// alongside it. GetObject then prefers the entry in the current culture.
+			// The culture-specific file is loaded first, and the default-culture file is added
+			// alongside it. GetObject then prefers the entry in the current culture. When the two
+			// cultures are equal, the bare file only fills the names the culture file lacks.
 			bool added = false;
 
-			//loads the default bare .dll file
-			added = LoadAssemblyResource(name + ".resources.dll", defaultCulture.ToString(), toFill);
-
 			//loads the current culture specific .dll file
-			added |= LoadAssemblyResource(name + "." + currentCulture.ToString() + ".resources.dll", currentCulture.ToString(), toFill);
+			added = LoadAssemblyResource(name + "." + currentCulture.ToString() + ".resources.dll", currentCulture.ToString(), toFill);
+
+			//loads the default bare .dll file
+			added |= LoadAssemblyResource(name + ".resources.dll", defaultCulture.ToString(), toFill);
 
 			return added;
 		}
