@@ -3,7 +3,12 @@
  * for "powrprof.dll" as libpowrprof.so beside the binaries. It keeps power schemes in memory:
  * "Balanced" to start with, active; their friendly names; and the AC and DC value indexes written
  * per scheme, subgroup and setting. The signatures follow PowerAPIs' declarations (C#'s long is
- * 64 bits). Every other entry point answers ERROR_CALL_NOT_IMPLEMENTED.
+ * 64 bits). Duplicating onto a GUID that already names a scheme is refused with
+ * ERROR_ALREADY_EXISTS. These entry points answer a fixed value whatever they are asked:
+ * CanUserWritePwrScheme true, PowerDeterminePlatformRole PlatformRoleDesktop,
+ * CallNtPowerInformation STATUS_NOT_IMPLEMENTED; and PowerReadSettingAttributes,
+ * PowerSettingAccessCheck, ReadCurrentAndDefaultPowerSettings, PowerReadValueMax,
+ * PowerReadValueMin, PowerReadValueIncrement and PowerReadPossibleValue ERROR_CALL_NOT_IMPLEMENTED.
  */
 #include <stdint.h>
 #include <stdlib.h>
@@ -20,6 +25,7 @@ typedef struct { uint8_t bytes[16]; } GUID;
 #define ERROR_CALL_NOT_IMPLEMENTED 120
 #define ERROR_MORE_DATA 234
 #define ERROR_NO_MORE_ITEMS 259
+#define ERROR_ALREADY_EXISTS 183
 #define ERROR_OUTOFMEMORY 14
 #define STATUS_NOT_IMPLEMENTED ((int32_t)0xC0000002)
 
@@ -169,6 +175,8 @@ int64_t PowerDuplicateScheme(void *root, const GUID *source, GUID **destination)
         ;
     if (j == MAX_SCHEMES)
         return ERROR_OUTOFMEMORY;
+    if (*destination != NULL && FindScheme(*destination) >= 0)
+        return ERROR_ALREADY_EXISTS;
     if (*destination == NULL) {
         *destination = malloc(sizeof(GUID));
         if (*destination == NULL)
