@@ -171,6 +171,20 @@ namespace VELVIVEX.Tests
             Assert.Equal("Overridden", handle.GetObject("Title"));
             Assert.Equal("Title", handle.GetObjectNoOverride("Title"));
             Assert.Equal("Hello", handle.GetObject("Greeting"));
+            // Once read, the overrides file is closed and can be written again.
+            File.WriteAllBytes(Path.Combine(Folder, client + ".overrides.xml"), Xml(""));
+        }
+
+        [Fact]
+        public void AHandleThatTakesAnotherOverAnswersFromItsList()
+        {
+            string other = client + "Other";
+            WriteFile(client + ".overrides.xml", Xml(Entry("Title", "STRING", "Mine")));
+            WriteFile(other + ".overrides.xml", Xml(Entry("Title", "STRING", "Theirs")));
+            ResServerHandle handle = manager.GetHandle(client);
+            handle.TakeHandle(manager.GetHandle(other));
+
+            Assert.Equal("Theirs", handle.GetObject("Title"));
         }
 
         [Fact]

@@ -127,12 +127,14 @@ namespace VELVIVEX.LOG.Foundation.Private
 				added = LoadAssemblyResources(name, list);
 				added |= LoadBranding(name, list);
 	
-				// The list and handle are registered even when nothing was found, so the caller
-				// gets null while the manager still holds the handle.
-				resList.Add(list);
-				resHandleList.Add(handle);
-
-				if (added == true) return handle;
+				// The list and handle are registered only when something was found, as the caller
+				// gets null otherwise and could not destroy them.
+				if (added == true)
+				{
+					resList.Add(list);
+					resHandleList.Add(handle);
+					return handle;
+				}
 				else return null;
 			}
 			catch (Exception e)
@@ -163,6 +165,9 @@ namespace VELVIVEX.LOG.Foundation.Private
 						break;
 					}
 				}
+
+				// The handle is no longer refreshed when the culture changes.
+				resHandleList.Remove(toKill);
 			}
 			catch (Exception e)
 			{
@@ -184,11 +189,11 @@ namespace VELVIVEX.LOG.Foundation.Private
 			ArrayList templist = new ArrayList();
 
 			// Add the items to the temporary array list.
-			foreach(ResServerHandle handle in resHandleList)
+			foreach(ResServerHandle handle in resHandleList.ToArray())
 			{
 				templist.Add(handle);
-				// DestroyHandle removes only the ResourceList, not the handle, so the handles are
-				// collected here and the handle list is cleared below.
+				// DestroyHandle removes the handle from the handle list too, so the loop runs over
+				// a copy and the handles are collected here.
 				DestroyHandle(handle);
 			}
 
@@ -572,10 +577,19 @@ namespace VELVIVEX.LOG.Foundation.Private
 				// reports false instead of throwing.
 				reader.Read();
 			} catch {
+				reader.Close();
 				return false;
 			}
 
-			return ProcessXMLResourceFile(reader, lang, toFill);
+			try
+			{
+				return ProcessXMLResourceFile(reader, lang, toFill);
+			}
+			finally
+			{
+				// The reader holds the file open until it is closed.
+				reader.Close();
+			}
 		}
 
 
@@ -601,7 +615,15 @@ namespace VELVIVEX.LOG.Foundation.Private
 
 			reader.XmlResolver = null;
 
-			return ProcessXMLResourceFile(reader, lang, toFill);
+			try
+			{
+				return ProcessXMLResourceFile(reader, lang, toFill);
+			}
+			finally
+			{
+				// Closing the reader closes the stream under it too.
+				reader.Close();
+			}
 		}
 
 
@@ -695,8 +717,11 @@ namespace VELVIVEX.LOG.Foundation.Private
 							{
 								sVal = reader.Value;
 
-								//Make sure it isn't already in the list
-								if (toFill.Contains(sName) == false)
+								//Make sure it isn't already in the list for this language
+								bool listed = false;
+								foreach (ResourceEntry entry in toFill)
+									listed |= entry.ResName == sName && entry.Language == currentLang;
+								if (listed == false)
 								{
 									//Check for dll ref
 									if (sVal.ToUpper(CultureInfo.InvariantCulture).IndexOf(".DLL\\") > 0)

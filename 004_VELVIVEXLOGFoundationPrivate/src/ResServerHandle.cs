@@ -59,10 +59,10 @@ namespace VELVIVEX.LOG.Foundation.Private
 		{
 			try
 			{
-				// Only the list and owner move across. The name is kept, so the lookup in
-				// GetObject must still match the name of the source handle.
+				// The list, owner and name move across, so GetObject looks up the attached list.
 				resList = toAttach.resList;
 				owner = toAttach.owner;
+				name = toAttach.name;
 				// The source handle is emptied, so any later GetObject call through it throws.
 				toAttach.resList = null;
 				toAttach.name = null;
