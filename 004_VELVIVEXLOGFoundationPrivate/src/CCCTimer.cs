@@ -67,13 +67,12 @@ namespace VELVIVEX.LOG.Foundation.Private
 		public CCCTimer ()
 		{
 			this.Timer_ = new System.Timers.Timer();
-			// The interval is in milliseconds here, while StartTimer takes seconds and always
-			// overwrites this value before starting.
+			// The interval is in milliseconds here, while StartTimer takes seconds and starts a
+			// timer of its own with that interval.
 			this.Timer_.Interval = 10000; // 10 secs initial argument
 			// With AutoReset off each Start produces at most one Elapsed event, so a restart is
 			// needed for another tick.
 			this.Timer_.AutoReset = false; // we need one shot events, like this
-			this.Timer_.Elapsed += new System.Timers.ElapsedEventHandler(Timer_Elapsed); // setup the callback
 		}
 		
 		/// <summary>
@@ -86,6 +85,14 @@ namespace VELVIVEX.LOG.Foundation.Private
 		{
 			// every invocation of start gets a new tag (for signal identification)
 			tag++;
+
+			// Each start runs a timer of its own whose tick carries the tag of that start, so a tick
+			// of an earlier start that is still pending or running does not match Tag.
+			int startTag = tag;
+			this.Timer_.Dispose();
+			this.Timer_ = new System.Timers.Timer();
+			this.Timer_.AutoReset = false;
+			this.Timer_.Elapsed += delegate { Timer_Elapsed(startTag); }; // setup the callback
 
 			// Seconds are converted to milliseconds, so 5 becomes 5000. A value of zero or less
 			// makes the Interval setter throw, after the tag has already been bumped.
@@ -114,15 +121,14 @@ namespace VELVIVEX.LOG.Foundation.Private
 		/// <summary>
 		/// Private callback from internals. Forwards the fact.
 		/// </summary>
-		/// <param name="sender"></param>
-		/// <param name="e"></param>
-		private void Timer_Elapsed (Object sender, System.Timers.ElapsedEventArgs e)
+		/// <param name="tag_">The tag of the start that this tick belongs to.</param>
+		private void Timer_Elapsed (int tag_)
 		{
 			// Copying the delegate first means a handler removed on another thread between the
 			// null check and the call cannot cause a null invocation.
 			TimerDelegate temp = TimerElapsed;
 			if (temp != null)
-				temp (tag);
+				temp (tag_);
 		}
 	}
 	#endregion
