@@ -10,10 +10,11 @@ namespace VELVIVEX.LOG.Foundation
     public abstract class PowerAPIs
     {
         /// <summary>
-        /// Returns whether the current user may write power scheme settings; the Win32 BOOL result
-        /// is marshalled to bool by default.
+        /// Returns whether the current user may write power scheme settings; the native result is a
+        /// one-byte BOOLEAN.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "CanUserWritePwrScheme")]
+        [return: MarshalAs(UnmanagedType.U1)]
         public static extern bool CanUserWritePwrScheme();
 
         /// <summary>
@@ -38,7 +39,7 @@ namespace VELVIVEX.LOG.Foundation
         /// the caller frees it with LocalFree.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "PowerDuplicateScheme")]
-        public static extern long PowerDuplicateScheme(IntPtr UserRootPowerKey, ref Guid SourceSchemeGuid, ref IntPtr DestinationSchemeGuid);
+        public static extern int PowerDuplicateScheme(IntPtr UserRootPowerKey, ref Guid SourceSchemeGuid, ref IntPtr DestinationSchemeGuid);
 
         /// <summary>
         /// IntPtr form: passing IntPtr.Zero for subgroup and setting reads the name of the scheme
@@ -46,34 +47,34 @@ namespace VELVIVEX.LOG.Foundation
         /// again.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "PowerReadFriendlyName")]
-        public static extern int PowerReadFriendlyName(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, IntPtr SubGroupOfPowerSettingsGuid, IntPtr PowerSettingGuid, IntPtr Buffer, ref long BufferSize);
+        public static extern int PowerReadFriendlyName(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, IntPtr SubGroupOfPowerSettingsGuid, IntPtr PowerSettingGuid, IntPtr Buffer, ref int BufferSize);
 
         /// <summary>
         /// Guid form: reads the name of a specific subgroup or setting within the scheme.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "PowerReadFriendlyName")]
-        public static extern int PowerReadFriendlyName(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, ref Guid SubGroupOfPowerSettingsGuid, ref Guid PowerSettingGuid, IntPtr Buffer, ref long BufferSize);
+        public static extern int PowerReadFriendlyName(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, ref Guid SubGroupOfPowerSettingsGuid, ref Guid PowerSettingGuid, IntPtr Buffer, ref int BufferSize);
 
         /// <summary>
         /// Buffer holds the new name as a null-terminated Unicode string, and BufferSize counts its
         /// bytes including the terminator.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "PowerWriteFriendlyName")]
-        public static extern int PowerWriteFriendlyName(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, IntPtr SubGroupOfPowerSettingsGuid, IntPtr PowerSettingGuid, IntPtr Buffer, long BufferSize);
+        public static extern int PowerWriteFriendlyName(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, IntPtr SubGroupOfPowerSettingsGuid, IntPtr PowerSettingGuid, IntPtr Buffer, int BufferSize);
 
         /// <summary>
         /// IntPtr form: zero scheme and subgroup pointers enumerate the schemes themselves. Raise
         /// Index from 0 until the call returns a nonzero code, which marks the end of the list.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "PowerEnumerate")]
-        public static extern int PowerEnumerate(IntPtr RootSystemPowerKey, IntPtr SchemePersonalityGuid, IntPtr SubGroupOfPowerSettingsGuid, POWER_DATA_ACCESSOR AccessFlags, long Index, IntPtr Buffer, ref long BufferSize);
+        public static extern int PowerEnumerate(IntPtr RootSystemPowerKey, IntPtr SchemePersonalityGuid, IntPtr SubGroupOfPowerSettingsGuid, POWER_DATA_ACCESSOR AccessFlags, int Index, IntPtr Buffer, ref int BufferSize);
 
         /// <summary>
         /// Guid form: enumerates the settings under one subgroup of one scheme, using the same
         /// index loop.
         /// </summary>
         [DllImport("powrprof.dll", EntryPoint = "PowerEnumerate")]
-        public static extern int PowerEnumerate(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, ref Guid SubGroupOfPowerSettingsGuid, POWER_DATA_ACCESSOR AccessFlags, long Index, IntPtr Buffer, ref long BufferSize);
+        public static extern int PowerEnumerate(IntPtr RootSystemPowerKey, ref Guid SchemePersonalityGuid, ref Guid SubGroupOfPowerSettingsGuid, POWER_DATA_ACCESSOR AccessFlags, int Index, IntPtr Buffer, ref int BufferSize);
 
         [DllImport("powrprof.dll", EntryPoint = "PowerReadSettingAttributes")]
         public static extern int PowerReadSettingAttributes(ref Guid SubGroupGuid, ref Guid PowerSettingGuid);
@@ -118,7 +119,7 @@ namespace VELVIVEX.LOG.Foundation
         public static extern int PowerWriteDCValueIndex(IntPtr RootPowerKey, ref Guid SchemeGuid, ref Guid SubGroupOfPowerSettingsGuid, ref Guid PowerSettingGuid, int DcValueIndex);
 
         [DllImport("powrprof.dll", EntryPoint = "PowerReadPossibleValue")]
-        public static extern int PowerReadPossibleValue(IntPtr RootPowerKey, ref Guid SubGroupOfPowerSettingsGuid, ref Guid PowerSettingGuid, ref long Type, long PossibleSettingIndex, IntPtr Buffer, ref long BufferSize);
+        public static extern int PowerReadPossibleValue(IntPtr RootPowerKey, ref Guid SubGroupOfPowerSettingsGuid, ref Guid PowerSettingGuid, ref int Type, int PossibleSettingIndex, IntPtr Buffer, ref int BufferSize);
 
         /// <summary>
         /// Read calls return the scheme's current index. The Default variants return the value the

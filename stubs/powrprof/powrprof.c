@@ -2,8 +2,8 @@
  * Stand-in for Windows' power API (powrprof.dll), which this machine doesn't have. Mono finds it
  * for "powrprof.dll" as libpowrprof.so beside the binaries. It keeps power schemes in memory:
  * "Balanced" to start with, active; their friendly names; and the AC and DC value indexes written
- * per scheme, subgroup and setting. The signatures follow PowerAPIs' declarations (C#'s long is
- * 64 bits). Duplicating onto a GUID that already names a scheme is refused with
+ * per scheme, subgroup and setting. The signatures follow PowerAPIs' declarations (C#'s int is
+ * 32 bits, its long 64). Duplicating onto a GUID that already names a scheme is refused with
  * ERROR_ALREADY_EXISTS. These entry points answer a fixed value whatever they are asked:
  * CanUserWritePwrScheme true, PowerDeterminePlatformRole PlatformRoleDesktop,
  * CallNtPowerInformation STATUS_NOT_IMPLEMENTED; and PowerReadSettingAttributes,
@@ -114,7 +114,7 @@ static size_t NameBytes(const uint16_t *name)
 }
 
 /* Copies size bytes to buffer, or says how many are needed. */
-static int32_t Answer(const void *data, int64_t dataSize, uint8_t *buffer, int64_t *bufferSize)
+static int32_t Answer(const void *data, int32_t dataSize, uint8_t *buffer, int32_t *bufferSize)
 {
     if (bufferSize == NULL)
         return ERROR_INVALID_PARAMETER;
@@ -131,7 +131,7 @@ static int32_t Answer(const void *data, int64_t dataSize, uint8_t *buffer, int64
     return ERROR_SUCCESS;
 }
 
-int32_t CanUserWritePwrScheme(void)
+uint8_t CanUserWritePwrScheme(void)
 {
     return 1;
 }
@@ -166,7 +166,7 @@ int32_t PowerDeleteScheme(void *root, const GUID *guid)
     return ERROR_SUCCESS;
 }
 
-int64_t PowerDuplicateScheme(void *root, const GUID *source, GUID **destination)
+int32_t PowerDuplicateScheme(void *root, const GUID *source, GUID **destination)
 {
     int i = FindScheme(source), j, k;
     if (i < 0)
@@ -193,21 +193,21 @@ int64_t PowerDuplicateScheme(void *root, const GUID *source, GUID **destination)
 
 /* Names are kept for schemes only. */
 int32_t PowerReadFriendlyName(void *root, const GUID *scheme, const GUID *subgroup, const GUID *setting,
-                              uint8_t *buffer, int64_t *bufferSize)
+                              uint8_t *buffer, int32_t *bufferSize)
 {
     int i = FindScheme(scheme);
     if (i < 0 || subgroup != NULL || setting != NULL)
         return ERROR_FILE_NOT_FOUND;
-    return Answer(schemes[i].name, (int64_t)NameBytes(schemes[i].name), buffer, bufferSize);
+    return Answer(schemes[i].name, (int32_t)NameBytes(schemes[i].name), buffer, bufferSize);
 }
 
 int32_t PowerWriteFriendlyName(void *root, const GUID *scheme, const GUID *subgroup, const GUID *setting,
-                               const uint8_t *buffer, int64_t bufferSize)
+                               const uint8_t *buffer, int32_t bufferSize)
 {
     int i = FindScheme(scheme);
     if (i < 0 || subgroup != NULL || setting != NULL)
         return ERROR_FILE_NOT_FOUND;
-    if (buffer == NULL || bufferSize < 2 || bufferSize > (int64_t)sizeof(schemes[i].name))
+    if (buffer == NULL || bufferSize < 2 || bufferSize > (int32_t)sizeof(schemes[i].name))
         return ERROR_INVALID_PARAMETER;
     memcpy(schemes[i].name, buffer, (size_t)bufferSize);
     schemes[i].name[bufferSize / 2 - 1] = 0;
@@ -216,9 +216,9 @@ int32_t PowerWriteFriendlyName(void *root, const GUID *scheme, const GUID *subgr
 
 /* Schemes, then the subgroups of a scheme and the settings of a subgroup that hold values. */
 int32_t PowerEnumerate(void *root, const GUID *scheme, const GUID *subgroup, int32_t accessFlags,
-                       int64_t index, uint8_t *buffer, int64_t *bufferSize)
+                       int32_t index, uint8_t *buffer, int32_t *bufferSize)
 {
-    int64_t seen = 0;
+    int32_t seen = 0;
     int i, j, k;
     Start();
     if (accessFlags == ACCESS_SCHEME) {
@@ -353,8 +353,8 @@ int32_t PowerReadValueIncrement(void *root, const GUID *subgroup, const GUID *se
     return ERROR_CALL_NOT_IMPLEMENTED;
 }
 
-int32_t PowerReadPossibleValue(void *root, const GUID *subgroup, const GUID *setting, int64_t *type,
-                               int64_t index, uint8_t *buffer, int64_t *bufferSize)
+int32_t PowerReadPossibleValue(void *root, const GUID *subgroup, const GUID *setting, int32_t *type,
+                               int32_t index, uint8_t *buffer, int32_t *bufferSize)
 {
     return ERROR_CALL_NOT_IMPLEMENTED;
 }
