@@ -162,10 +162,11 @@ namespace VELVIVEX.Tests
             Assert.Equal("100", integer.Default);
             Assert.Equal("5", Setting(UNITS.Int, "5$$10", "x").Default);
             Assert.Equal("10", Setting(UNITS.Int, "$$10", "3").Default);
-            Assert.Equal("8", Setting(UNITS.Int, "0$$100$$4", "6").Default);
+            Assert.Equal("4", Setting(UNITS.Int, "0$$100$$4", "6").Default);
 
             Assert.Equal("0$$7$$1", Setting(UNITS.Long, "abc$$7", "9").Range);
             Assert.Equal("7", Setting(UNITS.Long, "1$$7", "9").Default);
+            Assert.Equal("10", Setting(UNITS.Long, "0$$100$$10", "13").Default);
 
             Assert.Equal((2.5).ToString(), Setting(UNITS.Real, "1$$2.5".Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), "3").Default);
 

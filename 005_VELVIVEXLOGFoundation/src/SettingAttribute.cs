@@ -121,8 +121,12 @@ namespace VELVIVEX.LOG.Foundation
                         temp = maximum;
                     }
 
-                    // Step check.
-                    temp += temp % step;
+                    // Step check: the remainder is taken off, so 13 with step 10 gives 10. A zero step
+                    // sets no step.
+                    if (step != 0)
+                    {
+                        temp -= temp % step;
+                    }
 
                     defaultValue = temp.ToString();
                     break;
@@ -164,7 +168,10 @@ namespace VELVIVEX.LOG.Foundation
                     }
 
                     // Step check.
-                    temp2 += temp2 % step2;
+                    if (step2 != 0)
+                    {
+                        temp2 -= temp2 % step2;
+                    }
 
                     defaultValue = temp2.ToString();
                     break;
