@@ -46,7 +46,10 @@ namespace VELVIVEX.ResourceManagement.Foundation.Implementation
         {
             get
             {
-                 return CommonResources_.CultureDictionary;
+                lock (_SynchObj)
+                {
+                    return CommonResources_.CultureDictionary;
+                }
             }
         }
 
@@ -233,8 +236,11 @@ namespace VELVIVEX.ResourceManagement.Foundation.Implementation
             {
                 // The stream is only used to test that the resource exists. BitmapImage opens the
                 // URI again itself.
-                if (null == System.Windows.Application.GetResourceStream(uri))
+                var resource = System.Windows.Application.GetResourceStream(uri);
+                if (null == resource)
                     isResourceFound = false;
+                else
+                    resource.Stream.Dispose();
             }
             catch (Exception e)
             {
@@ -255,9 +261,10 @@ namespace VELVIVEX.ResourceManagement.Foundation.Implementation
         }
 
         /// <summary>
-        /// Serializes culture dictionary reads and reloads made through this instance.
+        /// Serializes culture dictionary reads and reloads made through any instance, as the
+        /// dictionary they share is static.
         /// </summary>
-        private object _SynchObj = new object();
+        private static object _SynchObj = new object();
         private CommonResources CommonResources_ = CommonResources.Instance;
 
         /// <summary>
@@ -443,12 +450,14 @@ namespace VELVIVEX.ResourceManagement.Foundation.Implementation
                     }
 
                     // Try under HKLM
-                    RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName);
-                    if (key != null)
+                    using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName))
                     {
-                        // This value is the full path of the .bin file itself. It is returned
-                        // unchanged and checked with File.Exists later.
-                        culturePath = key.GetValue(Location_Name) as string;
+                        if (key != null)
+                        {
+                            // This value is the full path of the .bin file itself. It is returned
+                            // unchanged and checked with File.Exists later.
+                            culturePath = key.GetValue(Location_Name) as string;
+                        }
                     }
                 }
 

@@ -27,13 +27,18 @@ namespace VELVIVEX.LOG.Foundation.Implementation.Private
 		{
 			// Numbering comes from a static counter shared by every instance in this domain, so
 			// the first entry gets 1.
-			MyCounter = ++counter;
+			MyCounter = Interlocked.Increment(ref counter);
 			try
 			{
 				if(extraDepth_ < -2 || extraDepth_ > 3)
 				{
 					extraDepth_ = 0;
 				}
+
+				// Null and empty messages get placeholder text so the formatted line never has a
+				// blank message. Message and type are set before the frame lookup, which can fail.
+				Message = logInfo_ == null ? "--No message--" : logInfo_.Length == 0 ? "--Empty message--" : logInfo_;
+				MessageType = inMessageType_;
 
 				StackTrace st = new StackTrace();
 				// Frame 4 plus the extra depth picks the caller to report; depth outside -2..3
@@ -42,13 +47,8 @@ namespace VELVIVEX.LOG.Foundation.Implementation.Private
                 MethodBase mb = sf.GetMethod();
 
 				MethodName = mb.Name;
-				// Null and empty messages get placeholder text so the formatted line never has a
-				// blank message.
-				Message = logInfo_ == null ? "--No message--" : logInfo_.Length == 0 ? "--Empty message--" : logInfo_;
 				AssemblyName = mb.ReflectedType.Assembly.FullName;
 				ClassName = mb.ReflectedType.FullName;
-				
-				MessageType = inMessageType_;
 			}
 			catch(Exception e)
 			{
