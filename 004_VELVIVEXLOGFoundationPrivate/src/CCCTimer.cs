@@ -66,13 +66,9 @@ namespace VELVIVEX.LOG.Foundation.Private
 		/// </summary>
 		public CCCTimer ()
 		{
+			// StartTimer replaces this timer with one of its own; until then Stop and Dispose act
+			// on this one.
 			this.Timer_ = new System.Timers.Timer();
-			// The interval is in milliseconds here, while StartTimer takes seconds and starts a
-			// timer of its own with that interval.
-			this.Timer_.Interval = 10000; // 10 secs initial argument
-			// With AutoReset off each Start produces at most one Elapsed event, so a restart is
-			// needed for another tick.
-			this.Timer_.AutoReset = false; // we need one shot events, like this
 		}
 		
 		/// <summary>
@@ -91,7 +87,9 @@ namespace VELVIVEX.LOG.Foundation.Private
 			int startTag = tag;
 			this.Timer_.Dispose();
 			this.Timer_ = new System.Timers.Timer();
-			this.Timer_.AutoReset = false;
+			// With AutoReset off each Start produces at most one Elapsed event, so a restart is
+			// needed for another tick.
+			this.Timer_.AutoReset = false; // we need one shot events, like this
 			this.Timer_.Elapsed += delegate { Timer_Elapsed(startTag); }; // setup the callback
 
 			// Seconds are converted to milliseconds, so 5 becomes 5000. A value of zero or less
